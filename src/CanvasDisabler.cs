@@ -11,9 +11,11 @@ public class CanvasDisabler : MonoBehaviour
 
 	void CanvasHelper_MenuOpenEvent(MenuType menuType)
 	{
+		GetComponent<Canvas>().enabled = false;
 	}
 
 	void CanvasHelper_MenuCloseEvent(MenuType menuType)
 	{
+		GetComponent<Canvas>().enabled = CanvasHelper.ActiveMenu == MenuType.None;
 	}
 }

@@ -320,7 +320,7 @@ public class Network_Player : MonoBehaviour_NetworkTick
         Stats.ObjectIndex = ObjectIndex;
     }
 
-    public void SendP2P(Message message, EP2PSend sendType, NetworkChannel channel)
+    public void SendP2P(Message message, EP2PSend sendType = EP2PSend.k_EP2PSendReliable, NetworkChannel channel = NetworkChannel.Channel_Game)
     {
         Network.SendP2P(Network.HostID, message, sendType, channel);
     }
@@ -419,7 +419,7 @@ public class Network_Player : MonoBehaviour_NetworkTick
         {
             UpdateNetworkTick();
 
-            if (Controller.SubmersionState != WaterLevel.Not)
+            if (Controller.SubmersionState != UltimateWater.SubmersionState.None)
             {
                 PickupItem mineable = GetMineableItemAtCursor();
 

@@ -59,7 +59,7 @@ public class Paddle : UsableTool
         if (Dravelin_Network.IsHost)
         {
             // Only the host moves the raft. Other peers play the splash and sound only.
-            raft.AddForce(playerNetwork.transform.forward, paddleForce, ForceMode.Impulse);
+            raft.AddForce(direction, force, ForceMode.Impulse);
         }
 
         GameObject clone = ParticleManager.PlaySystem("WaterSplash_Paddle", position, true);

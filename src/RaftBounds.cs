@@ -109,7 +109,7 @@ public class RaftBounds : MonoBehaviour
 			if (block != null && block.IsWalkable() && !walkableBlocks.Contains(block))
 			{
 				walkableBlocks.Add(block);
-				OnAddWalkableBlock?.Invoke(block, replicating: false);
+				OnAddWalkableBlock?.Invoke(block, false);
 			}
 		}
 		UpdateBounds();
@@ -185,7 +185,7 @@ public class RaftBounds : MonoBehaviour
 			UpdateBounds();
 			// Listeners run after the bounds already include the new block; replicating is always
 			// reported as false.
-			OnAddWalkableBlock?.Invoke(block, replicating: false);
+			OnAddWalkableBlock?.Invoke(block, false);
 		}
 	}
 
@@ -195,7 +195,7 @@ public class RaftBounds : MonoBehaviour
 		{
 			walkableBlocks.Remove(block);
 			UpdateBounds();
-			OnRemoveWalkableBlock?.Invoke(block, replicating: false);
+			OnRemoveWalkableBlock?.Invoke(block, false);
 		}
 	}
 }

@@ -65,7 +65,7 @@ public class SoundManager : MonoBehaviour, SceneEventInterface
 		ComponentManager<SoundManager>.Value = this;
 
 		CanvasHelper.MenuOpenEvent += OnMenuOpen;
-		CanvasHelper.MenuCloseEvent -= OnMenuClose;
+		CanvasHelper.MenuCloseEvent += OnMenuClose;
 
 		eventInstance_snapshot_UnderWater = FMODUnity.RuntimeManager.CreateInstance(eventRef_Underwater);
 		eventInstance_snapshot_Pause = FMODUnity.RuntimeManager.CreateInstance(eventRef_Pause);

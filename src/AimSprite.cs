@@ -1,0 +1,5 @@
+public enum AimSprite
+{
+	Default,
+	Mineable
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which of a binding's two keys is meant.
+/// </summary>
+public enum KeybindKey
+{
+	MainKey,
+	AltKey
+}

@@ -1,0 +1,6 @@
+public enum PlayerAnimation
+{
+	Trigger_GrabItem,
+	Trigger_ItemHitTrigger,
+	Trigger_Jump
+}

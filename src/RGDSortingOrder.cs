@@ -1,0 +1,7 @@
+/// <summary>Order in which saved records are restored, lowest first.</summary>
+public enum RGDSortingOrder
+{
+	First,
+	Base,
+	NetworkBehaviour
+}

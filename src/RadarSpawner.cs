@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Referenced by the world manager.
+/// </summary>
+public class RadarSpawner : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+public enum SceneEvent
+{
+	BackToMenu,
+	JoinGame
+}

@@ -1,0 +1,6 @@
+public enum SharkState
+{
+	Dead,
+	DeadSink,
+	Passive
+}

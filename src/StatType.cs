@@ -1,0 +1,4 @@
+public enum StatType
+{
+	stat_build_paintCount
+}

@@ -1,0 +1,6 @@
+/// <summary>Who an RPC is sent to.</summary>
+public enum Target
+{
+	All,
+	Other
+}

@@ -1,0 +1,5 @@
+public enum WellBeing
+{
+	Bad,
+	Good
+}
