@@ -80,10 +80,19 @@ namespace UnityEngine
 				Step();
 		}
 
-		/// Destroys every object at once (no callbacks), sets Time back to 0 and calls every
+		/// Unloads the scene as the engine does (OnDisable and OnDestroy of every root object, so
+		/// static subscriptions are released), sets Time back to 0 and calls every
 		/// `public static void ResetState()` of the stand-in types.
 		public static void Reset()
 		{
+			foreach (Object o in Objects())
+			{
+				if (o is GameObject go && !go.m_Destroyed && go.transform.parent == null)
+				{
+					try { GameObject.DestroyTree(go); }
+					catch (Exception e) { Debug.LogWarning("Unloading " + go.name + ": " + e.Message); }
+				}
+			}
 			foreach (Object o in objects)
 			{
 				o.m_Destroyed = true;
