@@ -12,7 +12,7 @@ public class Arrow : MonoBehaviour_Network
 	[SerializeField]
 	private float damage = 10f;
 
-	/// <summary>This arrow's pickup (set in the prefab; read before the pooled arrow is first activated).</summary>
+	[HideInInspector]
 	public PickupItem_Networked pickupItem;
 
 	private Rigidbody body;
@@ -24,6 +24,7 @@ public class Arrow : MonoBehaviour_Network
 	void Awake()
 	{
 		body = GetComponent<Rigidbody>();
+		pickupItem = GetComponent<PickupItem_Networked>();
 	}
 
 	public void Shoot(Vector3 force, Network_Player shooter)

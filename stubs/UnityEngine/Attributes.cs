@@ -33,11 +33,10 @@ namespace UnityEngine
 		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : PropertyAttribute
 	{
 		public readonly float height;
-		public SpaceAttribute() { height = 8f; }
 		public SpaceAttribute(float height) { this.height = height; }
 	}
 

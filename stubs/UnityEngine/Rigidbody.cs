@@ -8,7 +8,6 @@ namespace UnityEngine
 		private static readonly List<Rigidbody> all = new List<Rigidbody>();
 
 		private Vector3 acceleration;
-		private Vector3 velocityChange;
 		private bool hasMovePosition;
 		private Vector3 movePosition;
 		private bool hasMoveRotation;
@@ -20,7 +19,6 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public RigidbodyConstraints constraints { get; set; }
 
 		public Rigidbody() { all.Add(this); }
@@ -49,15 +47,15 @@ namespace UnityEngine
 			set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
 		}
 
-		/// <summary>Takes effect at the next physics step (Impulse and VelocityChange at once, Force and Acceleration over that step).</summary>
+		/// <summary>Impulse and VelocityChange change the velocity at once; Force and Acceleration act over the next physics step.</summary>
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			switch (mode)
 			{
 				case ForceMode.Force: acceleration += force / mass; break;
 				case ForceMode.Acceleration: acceleration += force; break;
-				case ForceMode.Impulse: velocityChange += force / mass; break;
-				case ForceMode.VelocityChange: velocityChange += force; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
+				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
 
@@ -85,7 +83,7 @@ namespace UnityEngine
 			hasMovePosition = hasMoveRotation = false;
 			if (!isKinematic)
 			{
-				Vector3 v = velocity + velocityChange + acceleration * dt;
+				Vector3 v = velocity + acceleration * dt;
 				if (useGravity)
 					v += Physics.gravity * dt;
 				v *= Mathf.Clamp01(1f - drag * dt);
@@ -95,7 +93,7 @@ namespace UnityEngine
 				velocity = v;
 				transform.position += v * dt;
 
-				Vector3 w = angularVelocity * Mathf.Clamp01(1f - angularDrag * dt);
+				Vector3 w = angularVelocity;
 				if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
 				if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
 				if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
@@ -103,7 +101,7 @@ namespace UnityEngine
 				if (w != Vector3.zero)
 					transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * transform.rotation;
 			}
-			acceleration = velocityChange = Vector3.zero;
+			acceleration = Vector3.zero;
 		}
 	}
 }
