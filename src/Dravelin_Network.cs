@@ -47,7 +47,7 @@ public class Dravelin_Network : MonoBehaviour
 	/// <summary>Name and model the local player is created with.</summary>
 	public RGD_Settings_Character characterSettings = new RGD_Settings_Character();
 
-	/// <summary>Steam id of the host; the local id when this side is the host.</summary>
+	/// <summary>Steam id of the host; the local id when this side is the host, set by OnPeerJoined on a client.</summary>
 	[HideInInspector]
 	public CSteamID HostID;
 
@@ -113,15 +113,18 @@ public class Dravelin_Network : MonoBehaviour
 		return null;
 	}
 
-	/// <summary>Creates the local player; a client also asks the host to create it there.</summary>
+	/// <summary>Creates the local player; a client connected to its host also asks the host to create it there.</summary>
 	private void CreateLocalPlayer()
 	{
-		Network_Player player = CreatePlayer(LocalSteamID, characterSettings);
+		CreatePlayer(LocalSteamID, characterSettings);
 
-		if (!IsHost)
-		{
-			SendP2P(HostID, new Message_Player_Create(Messages.CreatePlayer, player, LocalSteamID, characterSettings, false), EP2PSend.k_EP2PSendReliable, NetworkChannel.Channel_Game);
-		}
+		if (!IsHost && peers.Count > 0)
+			SendLocalPlayerToHost();
+	}
+
+	private void SendLocalPlayerToHost()
+	{
+		SendP2P(HostID, new Message_Player_Create(Messages.CreatePlayer, GetLocalPlayer(), LocalSteamID, characterSettings, false), EP2PSend.k_EP2PSendReliable, NetworkChannel.Channel_Game);
 	}
 
 	private Network_Player CreatePlayer(CSteamID steamID, RGD_Settings_Character settings)
@@ -166,6 +169,7 @@ public class Dravelin_Network : MonoBehaviour
 
 	/// <summary>
 	/// A peer joined the session. The host sends it the create messages of every networked behaviour.
+	/// On a client the only peer is the host: it becomes HostID and is asked to create the local player.
 	/// </summary>
 	public void OnPeerJoined(CSteamID peer)
 	{
@@ -173,7 +177,12 @@ public class Dravelin_Network : MonoBehaviour
 			peers.Add(peer);
 
 		if (!IsHost)
+		{
+			HostID = peer;
+			if (GetLocalPlayer() != null)
+				SendLocalPlayerToHost();
 			return;
+		}
 
 		List<Message> messages = new List<Message>();
 		List<MonoBehaviour_Network> behaviours = new List<MonoBehaviour_Network>(NetworkUpdateManager.Behaviours);

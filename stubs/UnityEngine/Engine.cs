@@ -41,11 +41,9 @@ namespace UnityEngine
 			float dt = FrameDeltaTime * Time.timeScale;
 			Time.frameCount++;
 			Time.unscaledDeltaTime = FrameDeltaTime;
-			Time.unscaledTime += FrameDeltaTime;
 			Time.realtimeSinceStartup += FrameDeltaTime;
 			Time.deltaTime = dt;
 			Time.time += dt;
-			Time.timeSinceLevelLoad += dt;
 
 			RunStarts();
 

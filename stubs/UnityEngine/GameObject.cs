@@ -256,23 +256,12 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
-			GetComponents(result);
-			return result.ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
 			foreach (Component c in components)
 			{
 				if (c is T t)
-					results.Add(t);
+					result.Add(t);
 			}
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
+			return result.ToArray();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -282,13 +271,6 @@ namespace UnityEngine
 			return result.Count > 0 ? result[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> result = new List<Component>();
-			CollectInChildren(this, includeInactive, result, false);
-			return result.Find(c => type.IsInstanceOfType(c));
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> result = new List<T>();
@@ -296,13 +278,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-		{
-			result.Clear();
-			CollectInChildren(this, includeInactive, result, false);
-		}
-
-		public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren(false, result); }
 
 		static bool CollectInChildren<T>(GameObject go, bool includeInactive, List<T> result, bool firstOnly)
 		{
@@ -339,18 +314,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> result = new List<T>();
-			for (Transform t = transform; t != null; t = t.m_Parent)
-			{
-				GameObject go = t.m_GameObject;
-				if (includeInactive || go.activeInHierarchy)
-					result.AddRange(go.GetComponents<T>());
-			}
-			return result.ToArray();
-		}
-
 		/// Calls the method (any visibility) on every component that has it.
 		public void SendMessage(string methodName, object value = null)
 		{
@@ -376,27 +339,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (Object o in Engine.Objects())
-			{
-				if (o is GameObject go && !go.m_Destroyed && go.tag == tag && go.activeInHierarchy)
-					result.Add(go);
-			}
-			return result.ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (Object o in Engine.Objects())
-			{
-				if (o is GameObject go && !go.m_Destroyed && go.name == name && go.activeInHierarchy)
-					return go;
-			}
-			return null;
-		}
 	}
 }

@@ -39,29 +39,5 @@ namespace UnityEngine
 			}
 		}
 
-		public static string LayerToName(int layer)
-		{
-			lock (layers)
-			{
-				foreach (KeyValuePair<string, int> pair in layers)
-				{
-					if (pair.Value == layer)
-						return pair.Key;
-				}
-			}
-			return "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if (layer != -1)
-					mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-		public int GetInstanceID() { return m_InstanceID; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 
@@ -49,12 +48,10 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Clone(original, null, false, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, true, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
@@ -266,17 +263,6 @@ namespace UnityEngine
 			{
 				if (o is T t && Findable(o))
 					found.Add(t);
-			}
-			return found.ToArray();
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (Object o in Engine.Objects())
-			{
-				if (type.IsInstanceOfType(o) && Findable(o))
-					found.Add(o);
 			}
 			return found.ToArray();
 		}

@@ -22,15 +22,14 @@ namespace UnityEngine
 			set { this = Euler(value); }
 		}
 
-		public Quaternion normalized { get { return Normalize(this); } }
 
-		public static Quaternion Normalize(Quaternion q)
+		internal static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(Dot(q, q));
 			return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
@@ -78,7 +77,7 @@ namespace UnityEngine
 			a %= 360f;
 			if (a < 0f)
 				a += 360f;
-			return a >= 360f ? 0f : a;
+			return a >= 360f || a == 0f ? 0f : a;
 		}
 
 		public static Quaternion Inverse(Quaternion q)
@@ -87,12 +86,6 @@ namespace UnityEngine
 			if (n < Mathf.Epsilon)
 				return identity;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-			return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
 		}
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
@@ -141,7 +134,7 @@ namespace UnityEngine
 			return Normalize(q);
 		}
 
-		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
 			Vector3 a = fromDirection.normalized;
 			Vector3 b = toDirection.normalized;
@@ -161,41 +154,13 @@ namespace UnityEngine
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+		static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			if (Dot(a, b) < 0f)
 				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			a = Normalize(a);
-			b = Normalize(b);
-			float d = Dot(a, b);
-			if (d < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				d = -d;
-			}
-			if (d > 0.9995f)
-				return LerpUnclamped(a, b, t);
-			float theta = (float)Math.Acos(d);
-			float s = (float)Math.Sin(theta);
-			float wa = (float)Math.Sin((1f - t) * theta) / s;
-			float wb = (float)Math.Sin(t * theta) / s;
-			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-				return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{

@@ -6,13 +6,10 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get; internal set; }
+		internal static float fixedTime { get; set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get; internal set; }
-		public static float smoothDeltaTime => deltaTime;
 		public static int frameCount { get; internal set; }
 
 		public static void ResetState()
@@ -23,9 +20,7 @@ namespace UnityEngine
 			fixedTime = 0f;
 			timeScale = 1f;
 			unscaledDeltaTime = 0f;
-			unscaledTime = 0f;
 			realtimeSinceStartup = 0f;
-			timeSinceLevelLoad = 0f;
 			frameCount = 0;
 		}
 	}

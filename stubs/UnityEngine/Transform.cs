@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	/// Local translation, rotation and scale under a parent; world values are composed up the chain (TRS).
 	public class Transform : Component, IEnumerable
 	{
@@ -44,20 +42,9 @@ namespace UnityEngine
 
 		public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_Parent != null)
-					t = t.m_Parent;
-				return t;
-			}
-		}
+		public Vector3 forward => rotation * Vector3.forward;
+		public Vector3 right => rotation * Vector3.right;
+		public Vector3 up => rotation * Vector3.up;
 
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) { return m_Children[index]; }
@@ -146,46 +133,16 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		public void LookAt(Transform target) { LookAt(target.position); }
+		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 1E-10f)
-				rotation = Quaternion.LookRotation(dir, worldUp);
+				rotation = Quaternion.LookRotation(dir);
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-				localRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-				localRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
 
 		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
 		{
@@ -193,35 +150,7 @@ namespace UnityEngine
 			this.rotation = rotation;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-				child.SetParent(null, true);
-		}
 
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent == null)
-				return;
-			List<Transform> list = m_Parent.m_Children;
-			list.Remove(this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-			{
-				if (t == p)
-					return true;
-			}
-			return false;
-		}
 
 		/// Enumerates a snapshot of the direct children.
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }

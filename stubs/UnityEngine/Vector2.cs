@@ -11,45 +11,15 @@ namespace UnityEngine
 
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-		public float this[int i]
-		{
-			get { return i == 0 ? x : y; }
-			set { if (i == 0) x = value; else y = value; }
-		}
-
 		public static Vector2 zero => new Vector2(0f, 0f);
 		public static Vector2 one => new Vector2(1f, 1f);
-		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 down => new Vector2(0f, -1f);
-		public static Vector2 right => new Vector2(1f, 0f);
-		public static Vector2 left => new Vector2(-1f, 0f);
 
-		public float sqrMagnitude => x * x + y * y;
-		public float magnitude => (float)Math.Sqrt(x * x + y * y);
-		public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
 
-		public void Set(float newX, float newY) { x = newX; y = newY; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f)
-				return target;
-			return current + d / m * maxDistanceDelta;
-		}
-		public static Vector2 ClampMagnitude(Vector2 v, float maxLength) { float m = v.magnitude; return m > maxLength ? v / m * maxLength : v; }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a.x == b.x && a.y == b.y) || (a - b).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator ==(Vector2 a, Vector2 b) { return (a.x == b.x && a.y == b.y) || (a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) < 9.99999944E-11f; }
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
