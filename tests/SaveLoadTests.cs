@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+public class SaveLoadTests : IDisposable
+{
+	readonly string defaultPath = Application.persistentDataPath;
+
+	public SaveLoadTests()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "raft-tests", Guid.NewGuid().ToString("N"));
+	}
+
+	public void Dispose()
+	{
+		Application.persistentDataPath = defaultPath;
+	}
+
+	[Fact]
+	public void World_is_saved_and_loaded_back_onto_its_objects()
+	{
+		GameScene scene = GameScene.Build();
+		Block foundation = scene.PlaceBlock("Block_Foundation", 0, 0);
+		Block removed = scene.PlaceBlock("Block_Foundation", 1, 0);
+		Sail sail = scene.PlaceBlock("Block_Sail", 0, 0, 1).GetComponent<Sail>();
+		Brick_Wet brick = (Brick_Wet)scene.PlaceBlock("Brick_Wet", 1, 0, 1);
+		Network_Player player = scene.LocalPlayer;
+		player.transform.localPosition = new Vector3(0f, 1f, 0f);
+		Engine.Run(1f);
+		// The colour menu wakes when first opened, as the paint brush does at its start.
+		scene.canvas.OpenMenu(MenuType.PaintMenu);
+		scene.canvas.CloseMenu(MenuType.PaintMenu);
+		foundation.SetHealth(40);
+		foundation.SetInstanceColor(ColorPicker.GetColorFromUniqueIndex(2));
+		sail.Open();
+		sail.SetRotation(30f);
+		brick.Timer = 7f;
+		player.Stats.stat_hunger.Value = 42f;
+		player.Inventory.AddItem("Plank", 5);
+		Vector3 savedPosition = player.transform.localPosition;
+		SaveAndLoad saveAndLoad = ComponentManager<SaveAndLoad>.Value;
+		saveAndLoad.Save("Test");
+
+		foundation.SetHealth(100);
+		foundation.SetInstanceColor(null);
+		sail.open = false;
+		sail.SetRotation(0f);
+		brick.Timer = 0f;
+		uint removedIndex = removed.ObjectIndex;
+		BlockCreator.RemoveBlock(removed);
+		Engine.Step();
+		player.Stats.stat_hunger.Value = 100f;
+		player.Inventory.RemoveItem("Plank", 5);
+		player.transform.localPosition = new Vector3(1f, 3f, 1f);
+
+		RGD_Game game = saveAndLoad.Load("Test");
+		Assert.Equal("Test", game.name);
+		Assert.Equal(40, foundation.Health);
+		Assert.Equal(2u, foundation.GetUniqueColorIndex());
+		Assert.True(sail.open);
+		Assert.Equal(30f, sail.LocalRotation, 2);
+		Assert.Equal(7f, brick.Timer, 2);
+		Block placedAgain = BlockCreator.GetBlockByObjectIndex(removedIndex);
+		Assert.NotNull(placedAgain);
+		Assert.Equal(new Vector3(1.5f, 0f, 0f), placedAgain.transform.localPosition);
+		Assert.Equal(42f, player.Stats.stat_hunger.Value);
+		Assert.Equal(5, player.Inventory.GetItemCount("Plank"));
+		Assert.Same(scene.gameManager.lockedPivot, player.transform.parent);
+		Assert.Equal(savedPosition.x, player.transform.localPosition.x, 2);
+		Assert.True(SaveAndLoad.GetUniqueObjectIndex() > (uint)game.biggestObjectIndex);
+		Assert.False(GameManager.IsInNewGame);
+		GameManager.IsInNewGame = true;
+	}
+
+	/// <summary>Writes only the keys it is given, recorded as the named record type.</summary>
+	[Serializable]
+	class PartialRecord : ISerializable
+	{
+		public void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.SetType(typeof(RGD_Brick));
+			info.AddValue("RGDType", RGDType.Block_Brick);
+			info.AddValue("BrickObjectIndex", 9u);
+		}
+	}
+
+	[Fact]
+	public void Record_without_a_field_loads_its_default()
+	{
+		GameScene scene = GameScene.Build();
+		MemoryStream stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, new PartialRecord());
+		stream.Position = 0;
+		RGD_Brick record = (RGD_Brick)new BinaryFormatter().Deserialize(stream);
+		Assert.Equal(9u, record.brickObjectIndex);
+		Assert.Equal(-1f, record.dryTimer);
+		Assert.Equal(RGDSortingOrder.Base, record.sortingOrder);
+
+		Brick_Wet brick = (Brick_Wet)scene.PlaceBlock("Brick_Wet", 0, 0);
+		brick.Timer = 3f;
+		record.RestoreBrick(brick);
+		Assert.Equal(3f, brick.Timer);
+		record.dryTimer = 100f;
+		record.RestoreBrick(brick);
+		Assert.True(brick.IsDry);
+	}
+}
