@@ -90,6 +90,36 @@ public class RemotePlayerTests
 		Send(new Message_Paddle(Messages.Paddle, remote, Vector3.zero, Vector3.right, 5f));
 		Assert.True(scene.raftBody.velocity.x > raftVelocity.x + 3f);
 
+		// An axe hit on a tree harvests it into the hitting player's inventory.
+		GameObject treeObject = new GameObject("Tree");
+		Tree tree = treeObject.AddComponent<Tree>();
+		tree.yield = new Cost { item = ItemManager.GetItemByName("Plank"), amount = 2 };
+		PickupItem_Networked treePickup = treeObject.AddComponent<PickupItem_Networked>();
+		Engine.Step();
+		Send(new Message_AxeHit(Messages.AxeHit, remote, Peer, Vector3.zero, Vector3.up, (int)treePickup.ObjectIndex));
+		Assert.Equal(2, remote.Inventory.GetItemCount("Plank"));
+		Assert.Equal(0, local.Inventory.GetItemCount("Plank"));
+
+		// The bait thrown by the remote player's animation gets the host's index and counts as placed.
+		Select(remote, "SharkBait");
+		remote.SharkBaitThrower.OnThrowBait();
+		Block bait = remote.SharkBaitThrower.currentSharkBait;
+		Send(new Message_SharkBait(Messages.Shark_Bait, remote, 0));
+		Assert.NotEqual(0u, bait.ObjectIndex);
+		Assert.Contains(bait, BlockCreator.GetPlacedBlocks());
+
+		Send(new Message_Blueprint(Messages.Blueprint_Switch, remote, ItemManager.GetItemByName("Block_Bed").UniqueIndex));
+		Assert.Same(ItemManager.GetItemByName("Block_Bed"), remote.BlueprintComponent.CurrentBlueprint);
+
+		Send(new Message_NetworkBehaviour_Physics_Initialize(Messages.BeachBall_Initialize, remote, new Vector3(0f, 3f, 0f), Vector3.up * 4f, false, 0, 0));
+		Rigidbody ball = System.Array.Find(Object.FindObjectsOfType<Rigidbody>(), body => body.name == "BeachBall(Clone)");
+		Assert.True(ball.velocity.y > 2f);
+
+		Message_Equipment_Create wearing = new Message_Equipment_Create(Messages.Equipment_Create, remote, remote.PlayerEquipment);
+		wearing.equippedIndexes = new[] { 1 };
+		Send(wearing);
+		Assert.True(remote.PlayerEquipment.equipmentModels[1].activeSelf);
+
 		Select(remote, "Bow");
 		// A shot from the remote bow flies from the pool, and its hit lands where the message says.
 		Send(new Message_NetworkBehaviour_Physics_Initialize(Messages.Bow_Shoot, remote, new Vector3(0f, 2f, 0f), Vector3.forward * 10f, false, 0, 0));
