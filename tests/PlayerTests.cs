@@ -93,6 +93,7 @@ public class PlayerTests
 		Engine.Run(1f);
 		Input.SetKey(KeyCode.LeftControl, false);
 		Assert.True(player.transform.position.y < y - 1f);
+		Assert.True(GameScene.Get<StudioEventEmitter>(player.Controller, "eventEmitter_swim").IsPlaying());
 
 		Input.SetKey(KeyCode.Space, true);
 		Engine.Run(5f);
@@ -115,6 +116,15 @@ public class PlayerTests
 		Engine.Run(0.5f);
 		Assert.True(footstep.IsPlaying());
 
+		// Walking off a ledge snaps down onto the ground below instead of falling.
+		Input.SetAxis("Walk", 0f);
+		Engine.Step();
+		float groundY = player.transform.position.y;
+		player.transform.position += Vector3.up * 0.5f;
+		Engine.Step();
+		Assert.Equal(groundY, player.transform.position.y, 2);
+
+		Input.SetAxis("Walk", 0.5f);
 		BoxCollider ladder = new GameObject("Ladder").AddComponent<BoxCollider>();
 		ladder.gameObject.tag = "Ladder";
 		ladder.isTrigger = true;
