@@ -27,9 +27,24 @@ public class SaveLoadTests : IDisposable
 		Block removed = scene.PlaceBlock("Block_Foundation", 1, 0);
 		Sail sail = scene.PlaceBlock("Block_Sail", 0, 0, 1).GetComponent<Sail>();
 		Brick_Wet brick = (Brick_Wet)scene.PlaceBlock("Brick_Wet", 1, 0, 1);
+		Door door = scene.PlaceBlock("Block_Door", 2, 0).GetComponent<Door>();
+		Storage_Small storage = (Storage_Small)scene.PlaceBlock("Block_Storage", 0, 1);
+		BirdsNest nest = scene.PlaceBlock("Block_BirdsNest", 1, 1).GetComponent<BirdsNest>();
+		CookingStand stand = (CookingStand)scene.PlaceBlock("Block_CookingStand", 2, 1);
+		Anchor_Stationary anchor = (Anchor_Stationary)scene.PlaceBlock("Block_Anchor", 0, 2);
 		Network_Player player = scene.LocalPlayer;
 		player.transform.localPosition = new Vector3(0f, 1f, 0f);
 		Engine.Run(1f);
+		door.Open();
+		storage.inventory.AddItem("Potato", 3);
+		nest.eggs[1].SetActive(false);
+		stand.fuel.AddFuel(2);
+		stand.cookingSlots[0].StartCooking(ItemManager.GetItemByName("Potato"), new[] { stand.cookingSlots[0] });
+		stand.cookingSlots[0].ForceSetTimer(5f);
+		anchor.AtBottom = true;
+		Transform anchorBody = anchor.GetAnchorTransform();
+		anchorBody.SetParent(null);
+		anchorBody.position = new Vector3(0f, GameManager.OceanBottom, 3f);
 		// The colour menu wakes when first opened, as the paint brush does at its start.
 		scene.canvas.OpenMenu(MenuType.PaintMenu);
 		scene.canvas.CloseMenu(MenuType.PaintMenu);
@@ -55,6 +70,13 @@ public class SaveLoadTests : IDisposable
 		player.Stats.stat_hunger.Value = 100f;
 		player.Inventory.RemoveItem("Plank", 5);
 		player.transform.localPosition = new Vector3(1f, 3f, 1f);
+		door.isOpen = false;
+		storage.inventory.RemoveItem("Potato", 3);
+		nest.eggs[1].SetActive(true);
+		while (stand.fuel.HasFuel)
+			stand.fuel.Burn(100f);
+		stand.cookingSlots[0].ForceSetTimer(0f);
+		anchorBody.position = Vector3.zero;
 
 		RGD_Game game = saveAndLoad.Load("Test");
 		Assert.Equal("Test", game.name);
@@ -66,6 +88,15 @@ public class SaveLoadTests : IDisposable
 		Block placedAgain = BlockCreator.GetBlockByObjectIndex(removedIndex);
 		Assert.NotNull(placedAgain);
 		Assert.Equal(new Vector3(1.5f, 0f, 0f), placedAgain.transform.localPosition);
+		Assert.True(door.isOpen);
+		Assert.Equal(3, storage.inventory.GetItemCount("Potato"));
+		Assert.True(nest.eggs[0].activeSelf);
+		Assert.False(nest.eggs[1].activeSelf);
+		Assert.Equal(2, stand.fuel.GetFuelCount());
+		Assert.Equal(5f, stand.cookingSlots[0].CookTimer, 2);
+		Assert.Equal(GameManager.OceanBottom, anchorBody.position.y, 2);
+		Assert.Equal(3f, anchorBody.position.z, 2);
+		Assert.True(scene.raft.IsAnchored);
 		Assert.Equal(42f, player.Stats.stat_hunger.Value);
 		Assert.Equal(5, player.Inventory.GetItemCount("Plank"));
 		Assert.Same(scene.gameManager.lockedPivot, player.transform.parent);
