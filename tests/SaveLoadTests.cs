@@ -106,6 +106,67 @@ public class SaveLoadTests : IDisposable
 		GameManager.IsInNewGame = true;
 	}
 
+	[Fact]
+	public void Research_receiver_collector_landmarks_and_a_dead_player_are_saved_and_loaded()
+	{
+		GameScene scene = GameScene.Build();
+		scene.PlaceBlock("Block_Foundation", 0, 0);
+		ResearchTable table = scene.PlaceBlock("Block_ResearchTable", 0, 0, 1).GetComponent<ResearchTable>();
+		Reciever reciever = scene.PlaceBlock("Block_Reciever", 1, 0).GetComponent<Reciever>();
+		Reciever_Antenna antenna = scene.PlaceBlock("Block_Antenna", 2, 0).GetComponent<Reciever_Antenna>();
+		ItemCollector collector = scene.PlaceBlock("Block_ItemCollector", 0, 1).GetComponent<ItemCollector>();
+		PickupItem_Networked floating = new GameObject("Barrel").AddComponent<PickupItem_Networked>();
+		Engine.Step();
+		Inventory_ResearchTable research = ComponentManager<Inventory_ResearchTable>.Value;
+		Landmark landmark = WorldManager.AllLandmarks[0];
+		PickupItem taken = landmark.items[1];
+
+		table.Slot.SetItem(new ItemInstance(ItemManager.GetItemByName("Plank"), 1, 0));
+		reciever.battery.Insert(null, 40);
+		reciever.battery.On = true;
+		antenna.ConnectToReciever(reciever);
+		collector.CollectItem(floating, false);
+		research.Research(ItemManager.GetItemByName("Potato"), false);
+		research.GetMenuItems()[1].LearnInstantly();
+		taken.gameObject.SetActive(false);
+		landmark.items[0].yield.RemoveAt(1);
+		scene.LocalPlayer.PlayerScript.Kill();
+		ComponentManager<SaveAndLoad>.Value.Save("Second");
+
+		GameScene next = GameScene.Build();
+		PickupItem_Networked floatingAgain = new GameObject("Barrel").AddComponent<PickupItem_Networked>();
+		Engine.Step();
+		floatingAgain.ObjectIndex = floating.ObjectIndex;
+		PickupObjectManager.StartTrackingPickup(floatingAgain);
+		ComponentManager<SaveAndLoad>.Value.Load("Second");
+
+		table = FindBlock<ResearchTable>();
+		reciever = FindBlock<Reciever>();
+		collector = FindBlock<ItemCollector>();
+		Assert.Equal("Plank", table.Slot.itemInstance.UniqueName);
+		Assert.Equal(40, reciever.battery.BatteryUses);
+		Assert.True(reciever.battery.On);
+		Assert.Same(FindBlock<Reciever_Antenna>(), reciever.antennas[0]);
+		Assert.Contains(floatingAgain, collector.collectedItems);
+		research = ComponentManager<Inventory_ResearchTable>.Value;
+		Assert.Contains(ItemManager.GetItemByName("Potato"), research.GetResearchedItems());
+		Assert.True(research.GetMenuItems()[0].Learned);
+		Assert.Equal("Potato", research.GetMenuItems()[0].GetItem().UniqueName);
+		landmark = WorldManager.AllLandmarks[0];
+		Assert.False(landmark.items[1].gameObject.activeSelf);
+		Assert.Single(landmark.items[0].yield);
+		Assert.True(next.LocalPlayer.PlayerScript.IsDead);
+		GameManager.IsInNewGame = true;
+	}
+
+	static T FindBlock<T>() where T : Component
+	{
+		foreach (Block block in BlockCreator.GetPlacedBlocks())
+			if (block.GetComponent<T>() != null)
+				return block.GetComponent<T>();
+		return null;
+	}
+
 	/// <summary>Writes only the keys it is given, recorded as the named record type.</summary>
 	[Serializable]
 	class PartialRecord : ISerializable
