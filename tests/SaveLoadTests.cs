@@ -116,7 +116,18 @@ public class SaveLoadTests : IDisposable
 		Reciever_Antenna antenna = scene.PlaceBlock("Block_Antenna", 2, 0).GetComponent<Reciever_Antenna>();
 		ItemCollector collector = scene.PlaceBlock("Block_ItemCollector", 0, 1).GetComponent<ItemCollector>();
 		PickupItem_Networked floating = new GameObject("Barrel").AddComponent<PickupItem_Networked>();
+		Cropplot cropplot = (Cropplot)scene.PlaceBlock("Block_Cropplot", 1, 1);
+		Anchor_Throwable_Stand throwable = (Anchor_Throwable_Stand)scene.PlaceBlock("Block_AnchorThrowable", 2, 1);
+		PickupItem_Networked barrel = scene.pools.GetObject("Barrel").GetComponent<PickupItem_Networked>();
+		barrel.transform.position = new Vector3(5f, 0f, 9f);
+		barrel.spawner = UnityEngine.Object.FindObjectOfType<ObjectSpawner>();
 		Engine.Step();
+		Plant plant = cropplot.PlantSeed(scene.LocalPlayer.PlantManager.GetPlantByIndex(ItemManager.GetItemByName("Potato").UniqueIndex), SaveAndLoad.GetUniqueObjectIndex(), 1);
+		cropplot.plantationSlots[1].AddWater(false);
+		plant.SetGrowTimer(12f);
+		throwable.PickupModel.transform.SetParent(null);
+		throwable.PickupModel.transform.position = new Vector3(-3f, GameManager.OceanBottom, 2f);
+		throwable.HasThrownAnchor = throwable.FullyAnchored = true;
 		Inventory_ResearchTable research = ComponentManager<Inventory_ResearchTable>.Value;
 		Landmark landmark = WorldManager.AllLandmarks[0];
 		PickupItem taken = landmark.items[1];
@@ -156,6 +167,17 @@ public class SaveLoadTests : IDisposable
 		Assert.False(landmark.items[1].gameObject.activeSelf);
 		Assert.Single(landmark.items[0].yield);
 		Assert.True(next.LocalPlayer.PlayerScript.IsDead);
+		cropplot = FindBlock<Cropplot>();
+		Assert.Null(cropplot.plantationSlots[0].plant);
+		Assert.Equal(12f, cropplot.plantationSlots[1].plant.GetGrowTimer(), 2);
+		Assert.True(cropplot.plantationSlots[1].hasWater);
+		throwable = FindBlock<Anchor_Throwable_Stand>();
+		Assert.True(throwable.HasThrownAnchor);
+		Assert.Equal(new Vector3(-3f, GameManager.OceanBottom, 2f), throwable.GetThrownAnchor().position);
+		Assert.True(next.raft.IsAnchored);
+		PickupItem_Networked barrelAgain = PickupObjectManager.GetTrackedItemFromIndex(barrel.ObjectIndex);
+		Assert.True(barrelAgain.gameObject.activeSelf);
+		Assert.Equal(9f, barrelAgain.transform.position.z, 2);
 		GameManager.IsInNewGame = true;
 	}
 
