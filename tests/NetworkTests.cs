@@ -8,7 +8,7 @@ public class NetworkTests
 	static readonly CSteamID Peer = new CSteamID(42);
 
 	/// <summary>A remote player created the way a joining client asks the host to.</summary>
-	static Network_Player CreateRemotePlayer(GameScene scene)
+	public static Network_Player CreateRemotePlayer(GameScene scene)
 	{
 		scene.network.OnPeerJoined(Peer);
 		Relay.Deliver(Peer, new Message_Player_Create(Messages.CreatePlayer, scene.LocalPlayer, Peer, new RGD_Settings_Character { Name = "Remote" }, false));

@@ -6,14 +6,6 @@ public class RemotePlayerTests
 {
 	static readonly CSteamID Peer = new CSteamID(42);
 
-	static Network_Player Remote(GameScene scene)
-	{
-		scene.network.OnPeerJoined(Peer);
-		Relay.Deliver(Peer, new Message_Player_Create(Messages.CreatePlayer, scene.LocalPlayer, Peer, new RGD_Settings_Character { Name = "Remote" }, false));
-		Engine.Step();
-		return scene.network.GetPlayerFromID(Peer);
-	}
-
 	static void Send(Message message)
 	{
 		Relay.Deliver(Peer, message);
@@ -34,7 +26,7 @@ public class RemotePlayerTests
 			scene.PlaceBlock("Block_Foundation", x, 0);
 		Bed bed = (Bed)scene.PlaceBlock("Block_Bed", 0, 1);
 		Block sign = scene.PlaceBlock("Block_Sign", 1, 1);
-		Network_Player remote = Remote(scene);
+		Network_Player remote = NetworkTests.CreateRemotePlayer(scene);
 		Network_Player local = scene.LocalPlayer;
 
 		Send(new Message_NetworkBehaviour(Messages.PlayerKilled, remote));
