@@ -148,8 +148,7 @@ public class SaveAndLoad : MonoBehaviour
 
 		Network_Player localPlayer = ComponentManager<Dravelin_Network>.Value.GetLocalPlayer();
 		Dictionary<uint, MonoBehaviour_Network> networkedBehaviours = new Dictionary<uint, MonoBehaviour_Network>();
-		List<RGD_Reciever> recievers = new List<RGD_Reciever>();
-		List<Reciever> recieverComponents = new List<Reciever>();
+		RecieverInfo recieverInfo = ComponentManager<Network_Host>.Value.worldManager.recieverInfo;
 
 		if (game.behaviours != null)
 		{
@@ -188,11 +187,8 @@ public class SaveAndLoad : MonoBehaviour
 					else if (rgd is RGD_Sail)
 						((RGD_Sail) rgd).RestoreSail(block.GetComponent<Sail>());
 					else if (rgd is RGD_Reciever)
-					{
-						// Antennas are found by block index, so receivers wait until every block is placed.
-						recievers.Add((RGD_Reciever) rgd);
-						recieverComponents.Add(block.GetComponent<Reciever>());
-					}
+						// Antennas are found by block index, so receivers wait a frame until every block is placed.
+						StartCoroutine(((RGD_Reciever) rgd).RestoreLate(0f, block.GetComponent<Reciever>(), recieverInfo));
 				}
 				else if (rgd is RGD_NetworkBehaviour)
 				{
@@ -202,12 +198,6 @@ public class SaveAndLoad : MonoBehaviour
 						rgdBehaviour.RestoreBehaviour(behaviour);
 				}
 			}
-		}
-
-		RecieverInfo recieverInfo = ComponentManager<Network_Host>.Value.worldManager.recieverInfo;
-		for (int i = 0; i < recievers.Count; i++)
-		{
-			recievers[i].Restore(recieverComponents[i], recieverInfo);
 		}
 
 		if (game.researchTableWorld != null && ComponentManager<Inventory_ResearchTable>.Value != null)

@@ -103,7 +103,6 @@ public class SaveLoadTests : IDisposable
 		Assert.Equal(savedPosition.x, player.transform.localPosition.x, 2);
 		Assert.True(SaveAndLoad.GetUniqueObjectIndex() > (uint)game.biggestObjectIndex);
 		Assert.False(GameManager.IsInNewGame);
-		GameManager.IsInNewGame = true;
 	}
 
 	[Fact]
@@ -150,6 +149,7 @@ public class SaveLoadTests : IDisposable
 		floatingAgain.ObjectIndex = floating.ObjectIndex;
 		PickupObjectManager.StartTrackingPickup(floatingAgain);
 		ComponentManager<SaveAndLoad>.Value.Load("Second");
+		Engine.Step();
 
 		table = FindBlock<ResearchTable>();
 		reciever = FindBlock<Reciever>();
@@ -169,7 +169,7 @@ public class SaveLoadTests : IDisposable
 		Assert.True(next.LocalPlayer.PlayerScript.IsDead);
 		cropplot = FindBlock<Cropplot>();
 		Assert.Null(cropplot.plantationSlots[0].plant);
-		Assert.Equal(12f, cropplot.plantationSlots[1].plant.GetGrowTimer(), 2);
+		Assert.InRange(cropplot.plantationSlots[1].plant.GetGrowTimer(), 12f, 12.1f);
 		Assert.True(cropplot.plantationSlots[1].hasWater);
 		throwable = FindBlock<Anchor_Throwable_Stand>();
 		Assert.True(throwable.HasThrownAnchor);
@@ -178,7 +178,6 @@ public class SaveLoadTests : IDisposable
 		PickupItem_Networked barrelAgain = PickupObjectManager.GetTrackedItemFromIndex(barrel.ObjectIndex);
 		Assert.True(barrelAgain.gameObject.activeSelf);
 		Assert.Equal(9f, barrelAgain.transform.position.z, 2);
-		GameManager.IsInNewGame = true;
 	}
 
 	static T FindBlock<T>() where T : Component
