@@ -62,7 +62,7 @@ public class PaintAndBrickTests
 		Input.SetKey(KeyCode.Mouse1, true);
 		Engine.Step();
 		Assert.Equal(MenuType.PaintMenu, CanvasHelper.ActiveMenu);
-		Assert.True(scene.colorPicker.gameObject.activeSelf);
+		Assert.True(scene.colorPicker.transform.Find("PaintMenu").gameObject.activeSelf);
 		Engine.Step();
 
 		ColorButton blueButton = scene.colorPicker.GetComponentsInChildren<ColorButton>()[1];
@@ -80,6 +80,7 @@ public class PaintAndBrickTests
 		Engine.Step();
 		Assert.Equal(MenuType.None, CanvasHelper.ActiveMenu);
 		Engine.Step();
+		Assert.True(scene.colorPicker.cursorCostCollection.gameObject.activeInHierarchy);
 		ColorCounter blueCounter = scene.colorPicker.cursorCostCollection.colorCounters[2];
 		Assert.Equal("1/2", blueCounter.text.text);
 		Assert.Equal(scene.colorPicker.disabledTextColor, blueCounter.text.color);

@@ -115,6 +115,7 @@ public class PlayerTests
 		Input.SetAxis("Walk", 0.5f);
 		Engine.Run(0.5f);
 		Assert.True(footstep.IsPlaying());
+		Assert.Equal(1f, footstep.GetParameter("material"));
 
 		// Walking off a ledge snaps down onto the ground below instead of falling.
 		Input.SetAxis("Walk", 0f);
@@ -299,9 +300,8 @@ public class PlayerTests
 		GameScene scene = GameScene.Build();
 		Network_Player player = scene.LocalPlayer;
 		scene.settings.controls.MouseSensitivity = 4f;
+		Assert.Equal(50f, player.Camera.fieldOfView);
 		Binoculars binoculars = (Binoculars)Hold(player, "Binoculars");
-		GameScene.Set(binoculars, "zoomAmount", 50f);
-		GameScene.Set(binoculars, "zoomSpeed", 5f);
 		Input.SetKey(KeyCode.Mouse0, true);
 		Engine.Run(2.5f);
 		Assert.True(scene.canvas.binocularImage.activeSelf);

@@ -45,9 +45,6 @@ public class SaveLoadTests : IDisposable
 		Transform anchorBody = anchor.GetAnchorTransform();
 		anchorBody.SetParent(null);
 		anchorBody.position = new Vector3(0f, GameManager.OceanBottom, 3f);
-		// The colour menu wakes when first opened, as the paint brush does at its start.
-		scene.canvas.OpenMenu(MenuType.PaintMenu);
-		scene.canvas.CloseMenu(MenuType.PaintMenu);
 		foundation.SetHealth(40);
 		foundation.SetInstanceColor(ColorPicker.GetColorFromUniqueIndex(2));
 		sail.Open();
@@ -117,10 +114,14 @@ public class SaveLoadTests : IDisposable
 		PickupItem_Networked floating = new GameObject("Barrel").AddComponent<PickupItem_Networked>();
 		Cropplot cropplot = (Cropplot)scene.PlaceBlock("Block_Cropplot", 1, 1);
 		Anchor_Throwable_Stand throwable = (Anchor_Throwable_Stand)scene.PlaceBlock("Block_AnchorThrowable", 2, 1);
+		scene.PlaceBlock("Block_Bed", 2, 2);
 		PickupItem_Networked barrel = scene.pools.GetObject("Barrel").GetComponent<PickupItem_Networked>();
 		barrel.transform.position = new Vector3(5f, 0f, 9f);
 		barrel.spawner = UnityEngine.Object.FindObjectOfType<ObjectSpawner>();
-		Engine.Step();
+		RaftLandmark wreck = WorldManager.AllLandmarks[1].GetComponent<RaftLandmark>();
+		wreck.StartSinking(false);
+		Engine.Run(1f);
+		float wreckHeight = wreck.transform.position.y;
 		Plant plant = cropplot.PlantSeed(scene.LocalPlayer.PlantManager.GetPlantByIndex(ItemManager.GetItemByName("Potato").UniqueIndex), SaveAndLoad.GetUniqueObjectIndex(), 1);
 		cropplot.plantationSlots[1].AddWater(false);
 		plant.SetGrowTimer(12f);
@@ -166,7 +167,11 @@ public class SaveLoadTests : IDisposable
 		landmark = WorldManager.AllLandmarks[0];
 		Assert.False(landmark.items[1].gameObject.activeSelf);
 		Assert.Single(landmark.items[0].yield);
+		wreck = WorldManager.AllLandmarks[1].GetComponent<RaftLandmark>();
+		Assert.True(wreck.sinkScript.Sinking);
+		Assert.Equal(wreckHeight, wreck.transform.position.y, 1);
 		Assert.True(next.LocalPlayer.PlayerScript.IsDead);
+		Assert.NotNull(FindBlock<Bed>());
 		cropplot = FindBlock<Cropplot>();
 		Assert.Null(cropplot.plantationSlots[0].plant);
 		Assert.InRange(cropplot.plantationSlots[1].plant.GetGrowTimer(), 12f, 12.1f);

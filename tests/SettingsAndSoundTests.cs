@@ -51,7 +51,7 @@ public class SettingsAndSoundTests : IDisposable
 		Engine.Step();
 
 		KeybindInterface sprint = Row(scene, "Sprint");
-		sprint.StartAssignMainKey();
+		Field<KeyConnection>(sprint, "mainKey").button.onClick.Invoke();
 		Engine.Step();
 		Assert.Equal(KeyCode.LeftShift, MyInput.Keybinds["Sprint"].MainKey);
 		Input.SetKey(KeyCode.R, true);

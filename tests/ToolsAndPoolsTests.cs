@@ -80,19 +80,12 @@ public class ToolsAndPoolsTests
 	[Fact]
 	public void Rope_follows_its_ends_and_tiles_its_texture_by_length()
 	{
-		GameScene.Build();
-		GameObject ropeObject = new GameObject("Rope");
-		ropeObject.SetActive(false);
-		Rope rope = ropeObject.AddComponent<Rope>();
-		Transform start = new GameObject("Start").transform, end = new GameObject("End").transform;
-		start.SetParent(ropeObject.transform);
-		end.SetParent(ropeObject.transform);
-		MeshRenderer renderer = ropeObject.AddComponent<MeshRenderer>();
-		renderer.material = new Material();
-		GameScene.Set(rope, "ropeParts", new[] { start, end });
-		GameScene.Set(rope, "ropeMaterial", renderer);
-		GameScene.Set(rope, "diffuseTile", new Vector2(1f, 2f));
-		ropeObject.SetActive(true);
+		GameScene scene = GameScene.Build();
+		Rope rope = ((Anchor_Stationary)scene.PlaceBlock("Block_Anchor", 0, 0)).Rope;
+		GameObject ropeObject = rope.gameObject;
+		Transform[] parts = GameScene.Get<Transform[]>(rope, "ropeParts");
+		Transform start = parts[0], end = parts[1];
+		Renderer renderer = GameScene.Get<Renderer>(rope, "ropeMaterial");
 		Engine.Step();
 		Assert.False(ropeObject.activeSelf);
 
