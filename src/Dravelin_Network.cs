@@ -145,6 +145,9 @@ public class Dravelin_Network : MonoBehaviour
 		if (player == null)
 			player = CreatePlayer(msg.SteamID, msg.characterSettings);
 
+		if (msg.dead)
+			player.PlayerScript.Kill();
+
 		if (IsHost)
 		{
 			player.Serialize_Create();
@@ -158,9 +161,6 @@ public class Dravelin_Network : MonoBehaviour
 		{
 			player.SetIndexRemotePlayer(msg.objectIndex, msg.behaviourIndex);
 		}
-
-		if (msg.dead)
-			player.PlayerScript.Kill();
 	}
 
 	#endregion

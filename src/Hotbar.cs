@@ -43,11 +43,9 @@ public class Hotbar : MonoBehaviour
 		else if (scroll > 0)
 			index = (selectedSlotIndex - 1 + slotCount) % slotCount;
 
-		if (index != selectedSlotIndex)
-		{
-			SetSelectedSlotIndex(index);
-			SelectHotslot(GetSelectedSlot());
-		}
+		// The hand follows the selected slot, also when an item is put into it or taken out.
+		SetSelectedSlotIndex(index);
+		SelectHotslot(GetSelectedSlot());
 	}
 
 	public int GetSelectedSlotIndex()

@@ -504,7 +504,7 @@ public class Network_Player : MonoBehaviour_NetworkTick
                 {
                     RessurectComponent.CarriedByPlayer.RessurectComponent.StopCarryingPlayer(false);
                 }
-                PlayerScript.StartRespawn(BedManager.FindClosestBedToPlayer(this));
+                PlayerScript.StartRespawn(BedManager.FindClosestBedToPlayer(this), true);
                 return true;
             case Messages.Bed_Enter:
                 Message_Bed_Enter enterBedMsg = msg as Message_Bed_Enter;

@@ -55,8 +55,11 @@ public class Player : MonoBehaviour
 			SendMessageToOthers(Messages.PlayerKilled);
 	}
 
-	/// <summary>Moves the dead player to the bed (or a spot on the raft) and brings it back to life after a while.</summary>
-	public void StartRespawn(Bed bed)
+	/// <summary>
+	/// Moves the dead player to the bed (or a spot on the raft); the local player tells the others and
+	/// comes back to life after a while, unless the respawn came from the network.
+	/// </summary>
+	public void StartRespawn(Bed bed, bool fromNetwork = false)
 	{
 		if (bed != null)
 			transform.position = bed.SleepPosition;
@@ -66,7 +69,7 @@ public class Player : MonoBehaviour
 
 		playerNetwork.Animator.anim.SetBool("Dead", false);
 
-		if (playerNetwork.IsLocalPlayer)
+		if (playerNetwork.IsLocalPlayer && !fromNetwork)
 		{
 			SendMessageToOthers(Messages.Respawn_Start);
 			StartCoroutine(CompleteRespawn());

@@ -76,13 +76,17 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void Dead_remote_player_is_killed_when_created()
+	public void Dead_remote_player_is_killed_when_created_and_announced_dead()
 	{
 		GameScene scene = GameScene.Build();
+		CSteamID other = new CSteamID(43);
+		scene.network.OnPeerJoined(other);
+		Relay.Sent(other);
 		scene.network.OnPeerJoined(Peer);
 		Relay.Deliver(Peer, new Message_Player_Create(Messages.CreatePlayer, scene.LocalPlayer, Peer, new RGD_Settings_Character { Name = "Remote" }, true));
 		Engine.Step();
 		Assert.True(scene.network.GetPlayerFromID(Peer).PlayerScript.IsDead);
+		Assert.Contains(Relay.Sent(other), m => m is Message_Player_Create create && create.SteamID == Peer && create.dead);
 	}
 
 	[Fact]

@@ -189,6 +189,15 @@ public class PlayerTests
 		Press(KeyCode.Alpha4);
 		Assert.Null(player.PlayerItemManager.SelectedTool);
 		Assert.False(spear.gameObject.activeSelf);
+
+		// A tool put into the selected slot comes into the hand and leaves it when taken out.
+		Press(KeyCode.Alpha1);
+		player.Inventory.AddItem("Axe", 1);
+		Engine.Step();
+		Assert.IsType<Axe>(player.PlayerItemManager.SelectedTool);
+		player.Inventory.RemoveItem("Axe", 1);
+		Engine.Step();
+		Assert.Null(player.PlayerItemManager.SelectedTool);
 	}
 
 	[Fact]

@@ -31,6 +31,9 @@ public class RemotePlayerTests
 
 		Send(new Message_NetworkBehaviour(Messages.PlayerKilled, remote));
 		Assert.True(remote.PlayerScript.IsDead);
+		// Each player has its own animator values.
+		Assert.True(remote.Animator.anim.GetBool("Dead"));
+		Assert.False(local.Animator.anim.GetBool("Dead"));
 		Send(new Message_NetworkBehaviour_SteamID(Messages.RessurectComponent_StartCarry, local, Peer));
 		Assert.True(remote.RessurectComponent.BeingCarried);
 		Assert.Same(local, remote.RessurectComponent.CarriedByPlayer);
@@ -123,5 +126,27 @@ public class RemotePlayerTests
 		Send(new Message_Arrow_Hit(Messages.Arrow_Hit, remote, arrow.pickupItem.ObjectIndex, new Vector3(0f, 1f, 9f), new Vector3(0f, 90f, 0f)));
 		Assert.True(Vector3.Distance(new Vector3(0f, 1f, 9f), arrow.transform.position) < 0.01f);
 		Assert.True(arrow.GetComponent<Rigidbody>().isKinematic);
+	}
+
+	[Fact]
+	public void Respawn_start_echoed_back_to_its_player_sends_nothing_again()
+	{
+		GameScene scene = GameScene.Build(asHost: false);
+		Network_Player local = scene.LocalPlayer;
+		CSteamID host = scene.network.HostID;
+		// The host gives the client's player its indexes.
+		Message_Player_Create create = new Message_Player_Create(Messages.CreatePlayer, local, SteamRelay.LocalID, new RGD_Settings_Character(), false);
+		create.objectIndex = create.behaviourIndex = 100;
+		Relay.Deliver(host, create);
+		Engine.Step();
+		local.PlayerScript.Kill();
+		local.PlayerScript.StartRespawn(null);
+		Assert.Contains(Relay.Sent(host), m => m.type == Messages.Respawn_Start);
+
+		Relay.Deliver(host, new Message_NetworkBehaviour(Messages.Respawn_Start, local));
+		Engine.Step();
+		Assert.DoesNotContain(Relay.Sent(host), m => m.type == Messages.Respawn_Start);
+		Engine.Run(2.5f);
+		Assert.False(local.PlayerScript.IsDead);
 	}
 }

@@ -140,7 +140,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// Unity objects inside the cloned tree become their clones; arrays, lists and [Serializable] plain classes are copied.
+		/// Unity objects inside the cloned tree become their clones; arrays, lists, dictionaries and [Serializable] plain classes are copied.
 		static object Remap(object v, Dictionary<object, object> map)
 		{
 			if (v == null)
@@ -177,6 +177,17 @@ namespace UnityEngine
 				map[v] = copy;
 				for (int i = 0; i < copy.Count; i++)
 					copy[i] = Remap(copy[i], map);
+				return copy;
+			}
+			if (v is IDictionary dictionary && t.IsGenericType)
+			{
+				object done;
+				if (map.TryGetValue(v, out done))
+					return done;
+				IDictionary copy = (IDictionary)Activator.CreateInstance(t);
+				map[v] = copy;
+				foreach (DictionaryEntry entry in dictionary)
+					copy[Remap(entry.Key, map)] = Remap(entry.Value, map);
 				return copy;
 			}
 			if (IsPlainSerializable(t))
