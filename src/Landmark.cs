@@ -16,11 +16,21 @@ public class Landmark : MonoBehaviour
 	{
 		items.AddRange(GetComponentsInChildren<PickupItem>(true));
 		WorldManager.AllLandmarks.Add(this);
+		WorldManager.OnWorldOriginShiftEvent += OnWorldShift;
 	}
 
 	private void OnDestroy()
 	{
 		WorldManager.AllLandmarks.Remove(this);
+		WorldManager.OnWorldOriginShiftEvent -= OnWorldShift;
+	}
+
+	/// <summary>
+	/// Moves back with the world, its pickups with it.
+	/// </summary>
+	private void OnWorldShift(Vector3 shift)
+	{
+		base.transform.position -= shift;
 	}
 
 	/// <summary>

@@ -36,15 +36,16 @@ public class ObjectIndexViewer : MonoBehaviour
 
 	private void Set(bool active)
 	{
-		if (target == null)
+		MonoBehaviour_ID shown = target != null ? target : targetNetwork;
+		if (shown == null)
 		{
 			return;
 		}
 		// The label is created once, then only its text and visibility change.
 		if (textMesh == null)
 		{
-			textMesh = Object.Instantiate(textPrefab, target.transform.position + Vector3.up, target.transform.rotation);
-			textMesh.transform.SetParent(target.transform);
+			textMesh = Object.Instantiate(textPrefab, shown.transform.position + Vector3.up, shown.transform.rotation);
+			textMesh.transform.SetParent(shown.transform);
 			// With an offsetPoint the label sits exactly at it; otherwise it stays one unit above
 			// the target.
 			if (offsetPoint != null)

@@ -25,5 +25,23 @@ public class PickupItem_Networked : MonoBehaviour_ID
 			ObjectIndex = SaveAndLoad.GetUniqueObjectIndex();
 		}
 		PickupObjectManager.StartTrackingPickup(this);
+		WorldManager.OnWorldOriginShiftEvent += OnWorldShift;
+	}
+
+	private void OnDestroy()
+	{
+		WorldManager.OnWorldOriginShiftEvent -= OnWorldShift;
+	}
+
+	/// <summary>
+	/// A floating item (one with a spawner) moves back with the world; other pickups move with
+	/// what holds them.
+	/// </summary>
+	private void OnWorldShift(Vector3 shift)
+	{
+		if (spawner != null && base.gameObject.activeInHierarchy)
+		{
+			base.transform.position -= shift;
+		}
 	}
 }

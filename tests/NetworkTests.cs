@@ -107,11 +107,14 @@ public class NetworkTests
 	{
 		GameScene scene = GameScene.Build(asHost: false);
 		scene.raft.transform.position = scene.raftBody.transform.position = new Vector3(10f, 0f, 30f);
+		Transform island = WorldManager.AllLandmarks[0].transform;
+		Vector3 islandBefore = island.position;
 		Relay.Deliver(scene.network.HostID, new Message_WorldManager_Shift(Messages.WorldManager_ResetWorldToCenter, scene.host, new Vector3(10f, 0f, 30f), 3));
 		Engine.Step();
 		Assert.Equal(3, scene.world.recievedShiftCount);
 		Assert.Equal(0, scene.world.shiftCounter);
 		Assert.True(scene.raft.transform.position.z < 1f);
+		Assert.Equal(islandBefore - new Vector3(10f, 0f, 30f), island.position);
 
 		Message_Raft raftMsg = new Message_Raft(Messages.Raft_Update, scene.host, scene.raft);
 		raftMsg.xPos = 0f;

@@ -154,18 +154,26 @@ public class RaftTests
 		CSteamID peer = new CSteamID(42);
 		scene.network.OnPeerJoined(peer);
 		SteamRelay.TakeSent(peer);
-		Set(scene.world, "shiftDistanceFromCenter", 10f);
 		Network_Player player = scene.LocalPlayer;
 		Vector3 waterBefore = scene.water.transform.position;
-		scene.raftBody.position = scene.raftBody.transform.position = scene.raft.transform.position = new Vector3(4f, 0f, 12f);
+		Landmark island = WorldManager.AllLandmarks[0];
+		Vector3 islandBefore = island.transform.position, pickupBefore = island.items[0].transform.position;
+		PickupItem_Networked barrel = scene.pools.GetObject("Barrel").GetComponent<PickupItem_Networked>();
+		barrel.spawner = UnityEngine.Object.FindObjectOfType<ObjectSpawner>();
+		barrel.transform.position = new Vector3(5f, 0f, 9f);
+		Engine.Step();
+		scene.raftBody.position = scene.raftBody.transform.position = scene.raft.transform.position = new Vector3(4f, 0f, 2012f);
 		Engine.Step();
 
 		Assert.Equal(1, scene.world.shiftCounter);
 		Assert.True(scene.raft.transform.position.z < 1f);
-		Assert.Equal(waterBefore.z - 12f, scene.water.transform.position.z, 1);
+		Assert.Equal(waterBefore.z - 2012f, scene.water.transform.position.z, 1);
 		Assert.True(player.transform.position.z < 2f);
+		Assert.Equal(islandBefore - new Vector3(4f, 0f, 2012f), island.transform.position);
+		Assert.Equal(pickupBefore - new Vector3(4f, 0f, 2012f), island.items[0].transform.position);
+		Assert.Equal(new Vector3(1f, 0f, -2003f), barrel.transform.position);
 		Message_WorldManager_Shift shift = Relay.Find<Message_WorldManager_Shift>(peer);
-		Assert.Equal(12f, shift.offsetZ, 1);
+		Assert.Equal(2012f, shift.offsetZ, 1);
 		Assert.Equal(1, shift.newShiftCount);
 	}
 
@@ -180,6 +188,4 @@ public class RaftTests
 		Assert.True(scene.sky.Azure_Timeline < 1f);
 		Assert.Equal(days + 1, WorldManager.DayCounter);
 	}
-
-	static void Set(object target, string field, object value) => GameScene.Set(target, field, value);
 }

@@ -166,6 +166,10 @@ public class ToolsAndPoolsTests
 		ObjectIndexViewer viewer = block.gameObject.AddComponent<ObjectIndexViewer>();
 		viewer.target = block;
 		viewer.textPrefab = new GameObject("Text").AddComponent<TextMesh>();
+		Network_Player player = scene.LocalPlayer;
+		ObjectIndexViewer networkViewer = player.gameObject.AddComponent<ObjectIndexViewer>();
+		networkViewer.targetNetwork = player;
+		networkViewer.textPrefab = viewer.textPrefab;
 		Engine.Step();
 		Input.SetKey(KeyCode.F5, true);
 		Engine.Step();
@@ -178,6 +182,7 @@ public class ToolsAndPoolsTests
 		Engine.Step();
 		TextMesh text = block.GetComponentInChildren<TextMesh>();
 		Assert.Equal(block.ObjectIndex.ToString(), text.text);
+		Assert.Equal(player.ObjectIndex + ", B=" + player.BehaviourIndex, player.transform.Find("Text(Clone)").GetComponent<TextMesh>().text);
 
 		Input.SetKey(KeyCode.F5, false);
 		Input.SetKey(KeyCode.LeftControl, true);
