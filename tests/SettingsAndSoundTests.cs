@@ -184,15 +184,12 @@ public class SettingsAndSoundTests : IDisposable
 		sound.SetOceanPlayerHeight(-2f);
 		Assert.Equal(0f, Field<StudioEventEmitter>(sound, "eventEmitter_Ocean").GetParameter("height"));
 
-		GameScene.Set(sound, "eventRef_BlockBreak", "event:/Block/Break");
-		GameScene.Set(sound, "eventRef_ToolBreak", "event:/Tool/Break");
-		GameScene.Set(sound, "eventRef_UI_Click", "event:/UI/Click");
 		sound.PlayBlockBreak(Vector3.zero, true);
 		sound.PlayToolBreak(sound.transform);
 		sound.PlayUI_Click();
-		Assert.Contains("event:/Block/Break", RuntimeManager.PlayedOneShots);
-		Assert.Contains("event:/Tool/Break", RuntimeManager.PlayedOneShots);
-		Assert.Contains("event:/UI/Click", RuntimeManager.PlayedOneShots);
+		Assert.Contains("event:/BlockBreak", RuntimeManager.PlayedOneShots);
+		Assert.Contains("event:/ToolBreak", RuntimeManager.PlayedOneShots);
+		Assert.Contains("event:/UI_Click", RuntimeManager.PlayedOneShots);
 
 		SoundManager second = new GameObject("SoundManager2").AddComponent<SoundManager>();
 		Engine.Step();
