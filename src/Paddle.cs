@@ -23,6 +23,11 @@ public class Paddle : UsableTool
         raft = ComponentManager<Raft>.Value;
     }
 
+    protected override void OnToolUse()
+    {
+        playerAnimator.SetAnimation(PlayerAnimation.Trigger_ItemHitTrigger);
+    }
+
     public void OnPaddle()
     {
         if (!playerNetwork.IsLocalPlayer) return;

@@ -29,6 +29,11 @@ public class Spear : UsableTool
         hostNetwork = ComponentManager<Network_Host>.Value;
     }
 
+    protected override void OnToolUse()
+    {
+        playerAnimator.SetAnimation(PlayerAnimation.Trigger_ItemHitTrigger);
+    }
+
     public void OnSpearStart()
     {
         FMODUnity.RuntimeManager.PlayOneShotAttached(eventRef_swing, this.gameObject);

@@ -240,7 +240,8 @@ public class PlayerTests
 		GameScene scene = GameScene.Build();
 		Network_Player player = scene.LocalPlayer;
 		Spear spear = (Spear)Hold(player, "Spear");
-		Engine.Step();
+		Press(KeyCode.Mouse0);
+		Assert.True(player.Animator.anim.GetBool("ItemHitTrigger"));
 		Transform camera = player.CameraTransform;
 		GameObject sharkObject = new GameObject("Shark");
 		sharkObject.layer = LayerMask.NameToLayer("Entity");
@@ -275,6 +276,8 @@ public class PlayerTests
 	{
 		GameScene scene = OnRaft(out Network_Player player);
 		Paddle paddle = (Paddle)Hold(player, "Paddle", 1, 5);
+		Press(KeyCode.Mouse0);
+		Assert.True(player.Animator.anim.GetBool("ItemHitTrigger"));
 		scene.raft.AddAnchor(player.transform, false);
 		Engine.Run(3f);
 		player.transform.eulerAngles = new Vector3(0f, 90f, 0f);
