@@ -48,9 +48,6 @@ public class Binoculars : UsableTool
         // so the widest binocular view is 10 degrees narrower than normal.
         maxFOV = Mathf.Clamp(defaultFOV - 10, minFOV, defaultFOV);
 
-        // This is captured once here. ResetBinoculars always restores this value, not whatever the
-        // setting holds at that moment.
-        defaultMouseSensitivity = settings.controls.MouseSensitivity;
         // Slot 0 is overwritten at runtime, so anything assigned to it in the inspector is
         // replaced by the arm mesh.
         renderers[0] = playerNetwork.currentModel.armMesh;
@@ -121,19 +118,21 @@ public class Binoculars : UsableTool
     private void ResetBinoculars()
     {
         PlayerItemManager.IsBusy = false;
+        active = false;
 
         if (playerAnimator != null)
             playerAnimator.anim.SetBool("ItemHit", false);
         SetRenderState(true);
+
+        // Only a shown overlay has changed the sensitivity; otherwise the player's setting stays.
+        if (settings != null && canvas.binocularImage != null && canvas.binocularImage.activeSelf)
+            settings.controls.MouseSensitivity = defaultMouseSensitivity;
 
         if (canvas.binocularImage != null)
             canvas.binocularImage.SetActive(false);
 
         if (playerNetwork != null && playerNetwork.Camera != null)
             playerNetwork.Camera.fieldOfView = defaultFOV;
-
-        if (settings != null)
-            settings.controls.MouseSensitivity = defaultMouseSensitivity;
     }
 
     // TRUE: Activate, FALSE: Deactivate
@@ -178,6 +177,8 @@ public class Binoculars : UsableTool
         // targetFOV is synced to activeFOV so the lerp resumes from the last zoom instead of
         // jumping.
         playerNetwork.Camera.fieldOfView = targetFOV = activeFOV;
+        // The player's setting is taken as it is now, and ResetBinoculars puts it back.
+        defaultMouseSensitivity = settings.controls.MouseSensitivity;
         settings.controls.MouseSensitivity = defaultMouseSensitivity * sensitivityMultiplier;
 
         yield return StartCoroutine(canvas.genericBlackFade.FadeToAlpha(0, fadeSpeed));

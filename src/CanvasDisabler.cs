@@ -9,6 +9,12 @@ public class CanvasDisabler : MonoBehaviour
 		CanvasHelper.MenuCloseEvent += CanvasHelper_MenuCloseEvent;
 	}
 
+	void OnDestroy()
+	{
+		CanvasHelper.MenuOpenEvent -= CanvasHelper_MenuOpenEvent;
+		CanvasHelper.MenuCloseEvent -= CanvasHelper_MenuCloseEvent;
+	}
+
 	void CanvasHelper_MenuOpenEvent(MenuType menuType)
 	{
 		GetComponent<Canvas>().enabled = false;

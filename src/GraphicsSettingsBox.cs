@@ -228,8 +228,11 @@ public class GraphicsSettingsBox : OptionsMenuBox
         shadowCascadeDropdown.value = graphics.shadowCascades > 0 ? graphics.shadowCascades / 2 : 0;
         shadowCascadeDropdown.RefreshShownValue();
         // Values are assigned directly; any dropdown change handlers wired to these may then fire
-        // and apply them.
+        // and apply them. A value a control already showed fires nothing, while setting the quality
+        // level above puts the engine's texture and shadow values back to the level's own, so all
+        // of them are applied again.
         shadowDistanceSlider.value = graphics.shadowDistance;
+        ApplyCustomProperties();
     }
 
     public void OnQualityChange()
@@ -431,9 +434,6 @@ public class GraphicsSettingsBox : OptionsMenuBox
                     volResolution = VolumetricLightRenderer.VolumtericResolution.Full;
                     break;
                 default:
-                    // Every other level forces the renderer on here, including levels below 2; the
-                    // per-update check later turns it off for those.
-                    enabledState = true;
                     break;
             }
 

@@ -68,7 +68,7 @@ public class MouseLook : MonoBehaviour
 		{
 			// Read the mouse input axis
 			rotationX += Input.GetAxis("Mouse X") * Sensitivity;
-			rotationY += Input.GetAxis("Mouse Y") * Sensitivity;
+			rotationY += Input.GetAxis("Mouse Y") * Sensitivity * (InveryMouseY ? -1 : 1);
 
 			rotationX = ClampAngle(rotationX, minimumX, maximumX);
 			rotationY = ClampAngle(rotationY, minimumY, maximumY);

@@ -394,7 +394,7 @@ public class RGD_Landmark_Raft : RGD_Landmark
         base.RestoreLandmark(landmark, isHost);
         // Sinking rafts get their saved height back after sinking starts, so a partly sunk raft
         // resumes at the same depth.
-        if (sinking)
+        if (sinking && landmark != null)
         {
             RaftLandmark raftLandmark = landmark.GetComponent<RaftLandmark>();
             raftLandmark.StartSinking(false);
@@ -650,7 +650,7 @@ public class RGD_Player : SerializableBehaviour
             player.transform.SetParent(SingletonGeneric<GameManager>.Singleton.lockedPivot);
             // Positive infinity is the default written when no position was read, so the player
             // goes to the bed if one is tagged, otherwise to 1.5 units above the pivot.
-            if (Position.Value == Vector3.positiveInfinity)
+            if (Position.Value.Equals(Vector3.positiveInfinity))
             { 
                 if (area != null)
                 {
@@ -679,7 +679,7 @@ public class RGD_Player : SerializableBehaviour
                 // The counter is brought in line with the received value so later saves record the
                 // current shift count.
                 worldManager.shiftCounter = worldManager.recievedShiftCount;
-                if (RaftOffset.Value == Vector3.positiveInfinity)
+                if (RaftOffset.Value.Equals(Vector3.positiveInfinity))
                 {
                     if (area != null)
                     {

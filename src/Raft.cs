@@ -7,7 +7,7 @@ public class Raft : MonoBehaviour
 {
 	/// <summary>
 	/// This is shared by every instance. Update recomputes it from the body's movement since the
-	/// last FixedUpdate.
+	/// last FixedUpdate, or on clients, which move the body in Update, since the last Update.
 	/// </summary>
 	public static Vector3 direction = new Vector3(0f, 0f, 1f);
 
@@ -149,6 +149,7 @@ public class Raft : MonoBehaviour
 			// The client eases toward the host's last position and takes its height from the
 			// buoyancy centre. The body is snapped to the result so that local physics cannot
 			// drift.
+			previousPosition = body.transform.position;
 			Vector3 vector = Vector3.Lerp(base.transform.position, networkPosition, Time.deltaTime * networkLerpSpeed);
 			vector.y = buoyancy.CenterPointY;
 			Vector3 euler = new Vector3(0f, Mathf.LerpAngle(base.transform.eulerAngles.y, networkYRot, Time.deltaTime * networkLerpSpeed), 0f);

@@ -122,5 +122,10 @@ public class NetworkTests
 		Relay.Deliver(scene.network.HostID, raftMsg);
 		Engine.Run(2f);
 		Assert.Equal(8f, scene.raft.transform.position.z, 1);
+
+		raftMsg.xPos = 5f;
+		Relay.Deliver(scene.network.HostID, raftMsg);
+		Engine.Run(0.1f);
+		Assert.True(Raft.direction.x > 0.9f);
 	}
 }

@@ -330,5 +330,17 @@ public class PlayerTests
 		Assert.False(scene.canvas.binocularImage.activeSelf);
 		Assert.Equal(50f, player.Camera.fieldOfView);
 		Assert.Equal(4f, scene.settings.controls.MouseSensitivity);
+
+		scene.settings.controls.MouseSensitivity = 6f;
+		Input.SetKey(KeyCode.Mouse0, true);
+		Engine.Run(2.5f);
+		player.Inventory.hotbar.SetSelectedSlotIndex(2);
+		player.Inventory.hotbar.SelectHotslot(player.Inventory.GetSlot(2));
+		Input.SetKey(KeyCode.Mouse0, false);
+		Assert.Equal(6f, scene.settings.controls.MouseSensitivity);
+		Press(KeyCode.Alpha2);
+		Input.SetKey(KeyCode.Mouse0, true);
+		Engine.Run(2.5f);
+		Assert.True(scene.canvas.binocularImage.activeSelf);
 	}
 }

@@ -197,22 +197,31 @@ public class SaveLoadTests : IDisposable
 	[Serializable]
 	class PartialRecord : ISerializable
 	{
-		public void GetObjectData(SerializationInfo info, StreamingContext context)
-		{
-			info.SetType(typeof(RGD_Brick));
-			info.AddValue("RGDType", RGDType.Block_Brick);
-			info.AddValue("BrickObjectIndex", 9u);
-		}
+		readonly Action<SerializationInfo> write;
+
+		public PartialRecord(Action<SerializationInfo> write) { this.write = write; }
+
+		public void GetObjectData(SerializationInfo info, StreamingContext context) { write(info); }
+	}
+
+	static T Reload<T>(Action<SerializationInfo> write)
+	{
+		MemoryStream stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, new PartialRecord(write));
+		stream.Position = 0;
+		return (T)new BinaryFormatter().Deserialize(stream);
 	}
 
 	[Fact]
 	public void Record_without_a_field_loads_its_default()
 	{
 		GameScene scene = GameScene.Build();
-		MemoryStream stream = new MemoryStream();
-		new BinaryFormatter().Serialize(stream, new PartialRecord());
-		stream.Position = 0;
-		RGD_Brick record = (RGD_Brick)new BinaryFormatter().Deserialize(stream);
+		RGD_Brick record = Reload<RGD_Brick>(info =>
+		{
+			info.SetType(typeof(RGD_Brick));
+			info.AddValue("RGDType", RGDType.Block_Brick);
+			info.AddValue("BrickObjectIndex", 9u);
+		});
 		Assert.Equal(9u, record.brickObjectIndex);
 		Assert.Equal(-1f, record.dryTimer);
 		Assert.Equal(RGDSortingOrder.Base, record.sortingOrder);
@@ -224,5 +233,14 @@ public class SaveLoadTests : IDisposable
 		record.dryTimer = 100f;
 		record.RestoreBrick(brick);
 		Assert.True(brick.IsDry);
+
+		RGD_Player player = Reload<RGD_Player>(info =>
+		{
+			info.SetType(typeof(RGD_Player));
+			info.AddValue("ShiftCount", scene.world.recievedShiftCount + 1);
+		});
+		player.RestorePlayer(scene.LocalPlayer);
+		Assert.Same(scene.gameManager.lockedPivot, scene.LocalPlayer.transform.parent);
+		Assert.Equal(new Vector3(0f, 1.5f, 0f), scene.LocalPlayer.transform.localPosition);
 	}
 }

@@ -109,6 +109,7 @@ public class SettingsAndSoundTests : IDisposable
 		Assert.Equal(2, QualitySettings.shadowCascades);
 		Assert.Equal(1920, Screen.currentResolution.width);
 		Assert.Equal(1, QualitySettings.GetQualityLevel());
+		Assert.False(scene.LocalPlayer.Camera.GetComponent<VolumetricLightRenderer>().enabled);
 
 		RGD_Settings written = new RGD_Settings();
 		graphics.Save(written);

@@ -55,13 +55,8 @@ namespace UnityEngine
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
-		/// Approximate like Unity; identical components (also infinities) always match.
-		public static bool operator ==(Vector3 a, Vector3 b)
-		{
-			if (a.x == b.x && a.y == b.y && a.z == b.z)
-				return true;
-			return (a - b).sqrMagnitude < 9.99999944E-11f;
-		}
+		/// Approximate like Unity: the difference is compared, so infinities never match.
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
 		public bool Equals(Vector3 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z); }
