@@ -71,8 +71,8 @@ public class NetworkTests
 		Engine.Run(2f);
 		Assert.Equal(3f, remote.transform.position.x, 1);
 		Assert.Equal(-4f, remote.transform.position.z, 1);
+		Assert.NotNull(remote.playerNameTextMesh);
 		Assert.Equal("Remote", remote.playerNameTextMesh.text);
-		Assert.True(remote.playerNameTextMesh != null);
 	}
 
 	[Fact]
